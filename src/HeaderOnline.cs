@@ -57,12 +57,12 @@ public class HeaderOnline : MonoBehaviour {
 						progressBar.transform.localScale = new Vector2(1, scale);
 
 
-						// On timeout only the server sends CallCmdTimeOut. Both sides then poll
+						// On timeout only the server sends CmdTimeOut. Both sides then poll
 						// WaitEnd for the result.
 						if(GM.Instance.player.isServer && levelTime > CONST.TIME_MAX) {
 								GM.Instance.act = false;							
 								WaitEnd();
-								GM.Instance.player.CallCmdTimeOut();
+								GM.Instance.player.CmdTimeOut();
 
 						} else if(GM.Instance.player.isServer == false && levelTime > CONST.TIME_MAX) {
 								GM.Instance.act = false;							

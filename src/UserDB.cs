@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Facebook.Unity;
 using Amazon;
 using Amazon.CognitoIdentity;
 using Amazon.DynamoDBv2;

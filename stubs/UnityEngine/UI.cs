@@ -1,0 +1,56 @@
+// Stand-in for the Unity UI components that the game's scripts call (UnityEngine.UI, EventSystems,
+// Analytics): blank components holding the values the scripts set, for the start to print.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.UI
+{
+	public class Text : Behaviour
+	{
+		public string text = "";
+
+		public float preferredHeight { get { return 0; } }
+
+		public RectTransform rectTransform { get { return (RectTransform)transform; } }
+	}
+
+	public class Image : Behaviour
+	{
+		public Sprite sprite;
+	}
+
+	public class Slider : Behaviour
+	{
+		public float value;
+	}
+
+	public class ScrollRect : Behaviour { }
+
+	public class CanvasScaler : Behaviour { }
+}
+
+namespace UnityEngine.EventSystems
+{
+	public class PointerEventData { }
+
+	public interface IPointerClickHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+}
+
+namespace UnityEngine.Analytics
+{
+	public enum AnalyticsResult { Ok }
+
+	public static class Analytics
+	{
+		/// <summary>Prints the event; nothing is sent.</summary>
+		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		{
+			Console.WriteLine("Analytics: " + customEventName + " {" + string.Join(", ", eventData.Select(p => p.Key + ": " + p.Value)) + "}");
+			return AnalyticsResult.Ok;
+		}
+	}
+}
