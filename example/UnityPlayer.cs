@@ -62,7 +62,7 @@ public static class UnityPlayer
 	};
 
 	/// <summary>Placeholders that the scenes hold hidden until a script shows them.</summary>
-	static readonly string[] hiddenAtLoad = { "combo", "buttonLook" };
+	static readonly string[] hiddenAtLoad = { "buttonLook" };
 
 	static readonly Stopwatch clock = new Stopwatch();
 	static double lastFrame;

@@ -352,7 +352,7 @@ public static class Data
 			// This second assignment overwrites dataSave.stars with allStars; both are 50, so the
 			// values match.
 			dataSave.stars = GM.Instance.user.allStars = 50;
-			dataSave.volume = 1;
+			dataSave.volume = GM.Instance.user.volume = 1;
 			SavePrefab();
 		}
 

@@ -271,7 +271,7 @@ public class GameBotManager : MonoBehaviour {
 		Game.numRightAnswers++;
 
 		if (responseRight) {
-			Data.AddToLibrary (GM.Instance.bot.level.idAnswer [Game.level.numAnswerRight]);
+			Data.AddToLibrary (GM.Instance.bot.level.idAnswer [Game.level.numAnswerRight] + 1);
 			GM.Instance.bot.AnswerRight (1);
 		} else {
 			GM.Instance.bot.AnswerWrong (1);

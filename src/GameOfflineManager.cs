@@ -360,7 +360,7 @@ public class GameOfflineManager : MonoBehaviour {
     {
         if (responseRight)
         {
-            Data.AddToLibrary(Game.level.idAnswer[Game.level.numAnswerRight]);
+            Data.AddToLibrary(Game.level.idAnswer[Game.level.numAnswerRight] + 1);
 
             // hintsThree counts consecutive right answers that used a hint; a right answer without
             // a hint resets it, and reaching 3 grants the achievement.

@@ -323,7 +323,7 @@ public class GameOnlineManager : MonoBehaviour {
         Game.numRightAnswers++;
         if (responseRight)
         {
-            Data.AddToLibrary(GM.Instance.player.level.idAnswer[GM.Instance.player.level.numAnswerRight]);
+            Data.AddToLibrary(GM.Instance.player.level.idAnswer[GM.Instance.player.level.numAnswerRight] + 1);
             GM.Instance.player.ClientAnswerRight();
         } else
         {

@@ -18,9 +18,9 @@ public class MenuPrice5 : MonoBehaviour {
 				Debug.Log("N: " + GM.Instance.listLyb[0]);
 
 				id = GM.Instance.listLyb[0];
-				title.text = "на " + Game.tItems.name[id];
+				title.text = "на " + Game.tItems.name[id - 1];
 
-				StartCoroutine(GM.Instance.LoadTehImg(Game.tItems.fileName[id], (Sprite result)=> 
+				StartCoroutine(GM.Instance.LoadTehImg(Game.tItems.fileName[id - 1], (Sprite result)=> 
 				{
 						img.sprite = result;
 				}));

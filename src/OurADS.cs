@@ -29,6 +29,11 @@ public class OurADS : MonoBehaviour
         ads.SetActive(false);
     }
 
+    private void Start()
+    {
+        StartCoroutine(LoadJson());
+    }
+
     IEnumerator LoadJson()
     {
         WWW www = new WWW(uploadURL);

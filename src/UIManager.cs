@@ -112,7 +112,7 @@ public class UIManager : MonoBehaviour {
     // not save here.
     if (GM.Instance.listAch.Count > 0) {Debug.Log("Ach2"); Action("OpenWindowAch"); Data.SavePrefab();}
     else if (GM.Instance.listRank.Count > 0) {Debug.Log("Rank2"); Action("OpenWindowNewRank"); Data.SavePrefab();}
-    else if (GM.Instance.listLyb.Count > 0) {Debug.Log("Lyb2"); Action("OpenWindowPrice5");}
+    else if (GM.Instance.listLyb.Count > 0) {Debug.Log("Lyb2"); Action("OpenWindowTank5");}
   }
 
   void OpenMenu(GameObject pMenu) {

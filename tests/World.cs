@@ -34,6 +34,7 @@ public static class World
 		Game.cCategoria = 0;
 		Game.cSubCategoria = 0;
 		Data.lybAchTanksMax = null;
+		Data.achievements = null;
 		UnityPlayer.realTime = false;
 		UnityPlayer.Boot();
 	}

@@ -2,7 +2,7 @@
 // bytes. An http(s) address is read from the folder that the setting UNITY_WWW_ROOT names, as
 // <folder>/<host>/<path>, standing in for that server on this machine; without the setting it fails
 // as an unreachable server does. Pictures are not decoded: LoadImageIntoTexture leaves the texture
-// blank.
+// blank, named after the picture it stands for.
 using System;
 using System.IO;
 
@@ -12,9 +12,11 @@ namespace UnityEngine
 	{
 		public byte[] bytes = new byte[0];
 		public string error;
+		readonly string url;
 
 		public WWW(string url)
 		{
+			this.url = url;
 			string path = null;
 			if (url.StartsWith("file://"))
 			{
@@ -32,6 +34,6 @@ namespace UnityEngine
 
 		public bool isDone { get { return true; } }
 
-		public void LoadImageIntoTexture(Texture2D texture) { }
+		public void LoadImageIntoTexture(Texture2D texture) { texture.name = Path.GetFileNameWithoutExtension(url); }
 	}
 }
