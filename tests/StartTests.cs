@@ -12,7 +12,7 @@ public class StartTests
 		World.Run("GameOfflineManager.UseHint 3");
 		World.Restart();
 		Assert.Contains("txtStars \"42\"", World.Run());
-		Assert.Equal(1, Data.libraryTanks.key.Count);
+		Assert.Single(Data.libraryTanks.key);
 	}
 
 	[Fact]

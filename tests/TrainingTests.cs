@@ -72,7 +72,7 @@ public class TrainingTests
 		Assert.Equal(35, GM.Instance.user.stars);
 
 		screen = World.Run("GameOfflineManager.UseHint 2");
-		Assert.Single(Enumerable.Range(1, 4).Where(n => screen.Contains("buttonAnswer" + n + " <NoCorrect>")));
+		Assert.Single(Enumerable.Range(1, 4), n => screen.Contains("buttonAnswer" + n + " <NoCorrect>"));
 		Assert.Equal(25, GM.Instance.user.stars);
 		Answer(true);
 		World.Run("wait 2");

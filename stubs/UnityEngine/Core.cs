@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		/// <summary>Seconds since the start, as the frames have run them.</summary>
 		public static float time { get { return EngineLoop.time; } }
-
-		public static float deltaTime { get; internal set; }
 	}
 
 	public static class Mathf
@@ -52,8 +50,6 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Vector2 v && x == v.x && y == v.y; }
 
 		public override int GetHashCode() { return HashCode.Combine(x, y); }
-
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
 	public struct Vector3
@@ -61,8 +57,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	public struct Rect
@@ -74,7 +68,7 @@ namespace UnityEngine
 		public Vector2 size { get { return new Vector2(width, height); } }
 	}
 
-	public enum KeyCode { None, Escape, Q, S }
+	public enum KeyCode { Escape, Q, S }
 
 	public static class Input
 	{

@@ -66,7 +66,6 @@ namespace UnityEngine
 		{
 			frameCount++;
 			time += deltaTime;
-			Time.deltaTime = deltaTime;
 			Input.down.Clear();
 			Input.down.UnionWith(heldKeys);
 			heldKeys.Clear();

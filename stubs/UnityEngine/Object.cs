@@ -32,8 +32,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 
-		public override string ToString() { return name; }
-
 		public static T Instantiate<T>(T original) where T : Object { return Cloner.Copy(original); }
 
 		/// <summary>Takes effect at the end of the frame.</summary>
@@ -58,8 +56,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool asset;
 		[NonSerialized] internal bool active = true;
 		[NonSerialized] internal int scene;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name) : this(name, false) { }
 
@@ -187,10 +183,6 @@ namespace UnityEngine
 			if (parentTransform != null) parentTransform.children.Remove(this);
 			parentTransform = null;
 		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
