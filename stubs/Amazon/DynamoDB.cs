@@ -17,9 +17,7 @@ namespace Amazon
 {
 	public class RegionEndpoint
 	{
-		public static readonly RegionEndpoint EUWest1 = new RegionEndpoint { SystemName = "eu-west-1" };
-
-		public string SystemName { get; private set; }
+		public static readonly RegionEndpoint EUWest1 = new RegionEndpoint();
 	}
 }
 
@@ -118,7 +116,7 @@ namespace Amazon.DynamoDBv2.DataModel
 		{
 			string folder = Path.Combine(Path.GetFullPath(Environment.GetEnvironmentVariable("DYNAMODB_FOLDER") ?? Path.Combine("data", "dynamodb")), type.GetCustomAttribute<DynamoDBTableAttribute>().TableName);
 			Directory.CreateDirectory(folder);
-			return Path.Combine(folder, string.Concat(hashKey.ToString().Split(Path.GetInvalidFileNameChars())) + ".json");
+			return Path.Combine(folder, hashKey + ".json");
 		}
 	}
 }

@@ -5,6 +5,7 @@
 // a later frame, and with an error when the request's access_token is not the valid token.
 using System;
 using System.Collections.Generic;
+using System.Text.Json;
 using UnityEngine;
 
 namespace com.playGenesis.VkUnityPlugin
@@ -86,18 +87,13 @@ namespace com.playGenesis.VkUnityPlugin
 		{
 			EngineLoop.Later(() =>
 			{
-				string method = request.url.Split('?')[0];
 				string token = null;
 				foreach (string pair in request.url.Substring(request.url.IndexOf('?') + 1).Split('&'))
 					if (pair.StartsWith("access_token=")) token = pair.Substring("access_token=".Length);
-				VKToken valid = CurrentToken;
-				if (string.IsNullOrEmpty(token) || token != valid.access_token || VKToken.TokenValidFor() <= 0)
+				if (token != CurrentToken.access_token || VKToken.TokenValidFor() <= 0)
 					request.error = new VKError { error_code = 5, error_msg = "User authorization failed: invalid access_token" };
-				else if (method != "users.get")
-					request.error = new VKError { error_code = 3, error_msg = "Unknown method passed" };
 				else
-					request.response = "{\"response\":[{\"id\":" + long.Parse(Setting("VK_USER_ID", "1")) + ",\"first_name\":\"" + Setting("VK_FIRST_NAME", "Иван").Replace("\"", "\\\"")
-						+ "\",\"photo_200\":\"https://vk.example/photo_200.jpg\"}]}";
+					request.response = JsonSerializer.Serialize(new { response = new[] { new { id = long.Parse(Setting("VK_USER_ID", "1")), first_name = Setting("VK_FIRST_NAME", "Иван"), photo_200 = "https://vk.example/photo_200.jpg" } } });
 				request.CallBackFunction(request);
 			});
 		}
