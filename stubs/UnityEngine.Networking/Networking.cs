@@ -170,18 +170,13 @@ namespace UnityEngine.Networking
 
 		public NetworkReader(byte[] buffer) { data = buffer; }
 
-		byte ReadByte()
-		{
-			if (position >= data.Length) throw new IndexOutOfRangeException("NetworkReader: read past the end of the buffer");
-			return data[position++];
-		}
+		byte ReadByte() { return data[position++]; }
 
 		public ushort ReadUInt16() { return (ushort)(ReadByte() | ReadByte() << 8); }
 
 		public string ReadString()
 		{
 			int length = ReadUInt16();
-			if (position + length > data.Length) throw new IndexOutOfRangeException("NetworkReader: read past the end of the buffer");
 			string value = Encoding.UTF8.GetString(data, position, length);
 			position += length;
 			return value;
@@ -294,7 +289,7 @@ namespace UnityEngine.Networking.Match
 
 		static MatchInfo Info(Room room, ushort node)
 		{
-			return new MatchInfo { networkId = room.id, nodeId = (NodeID)node, accessToken = new NetworkAccessToken(BitConverter.GetBytes((ulong)room.id * 7919 + node)) };
+			return new MatchInfo { networkId = room.id, nodeId = (NodeID)node, accessToken = new NetworkAccessToken(Guid.NewGuid().ToByteArray()) };
 		}
 	}
 }
