@@ -29,6 +29,8 @@ public static class UnityPlayer
 	public const string OwnProduct = "tps";
 
 	const float FrameTime = 1 / 60f;
+	// As Unity's Time.maximumDeltaTime: a frame that comes late, after the start waited for a line, advances time by this at most.
+	const float MaximumDeltaTime = 1 / 3f;
 	const float SettleTime = 0.3f;
 	const float LoadTime = 1.1f;
 
@@ -95,7 +97,8 @@ public static class UnityPlayer
 		gm.art = go.AddComponent<ART>();
 		gm.shareScreen = go.AddComponent<ShareScreen>();
 		gm.unet = go.AddComponent<UNet>();
-		gm.unet.playerPrefab = Prefab("Player", typeof(Player));
+		gm.unet.playerPrefab = EngineLoop.Prefab("Player");
+		gm.unet.playerPrefab.AddComponent<Player>();
 		gm.bot = go.AddComponent<Bot>();
 
 		gm.assetTanks = Asset("tanks.json");
@@ -262,7 +265,7 @@ public static class UnityPlayer
 		if (realTime)
 		{
 			Thread.Sleep(TimeSpan.FromSeconds(FrameTime));
-			dt = (float)(clock.Elapsed.TotalSeconds - lastFrame);
+			dt = Math.Min((float)(clock.Elapsed.TotalSeconds - lastFrame), MaximumDeltaTime);
 			lastFrame = clock.Elapsed.TotalSeconds;
 		}
 		EngineLoop.RunFrame(dt, input);
