@@ -73,25 +73,16 @@ namespace UnityEngine.Networking
 
 		void Awake() { singleton = this; }
 
-		public NetworkClient StartHost(MatchInfo info)
+		public void StartHost(MatchInfo info) { Connect(info, true); }
+
+		public void StartClient(MatchInfo info) { Connect(info, false); }
+
+		void Connect(MatchInfo info, bool host)
 		{
 			matchInfo = info;
-			hosting = true;
-			return Connect();
-		}
-
-		public NetworkClient StartClient(MatchInfo info)
-		{
-			matchInfo = info;
-			hosting = false;
-			return Connect();
-		}
-
-		NetworkClient Connect()
-		{
+			hosting = host;
 			NetworkClient.active = true;
 			OnClientConnect(new NetworkConnection());
-			return new NetworkClient();
 		}
 
 		public void StopHost()
@@ -197,9 +188,9 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine.Networking.Types
 {
-	public enum NetworkID : ulong { Invalid = ulong.MaxValue }
+	public enum NetworkID : ulong { }
 
-	public enum NodeID : ushort { Invalid = 0 }
+	public enum NodeID : ushort { }
 
 	public class NetworkAccessToken
 	{
