@@ -130,8 +130,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 
 		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 	}
 
 	public class Behaviour : Component
