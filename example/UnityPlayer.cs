@@ -109,6 +109,7 @@ public static class UnityPlayer
 		gm.assetBots = Asset("bots.json");
 		arraySizes["imgRanks"] = JsonUtility.FromJson<Ranks>(gm.assetRanks.text).id.Count;
 		gm.art.clock = EngineLoop.Prefab("clock");
+		gm.art.clock.AddComponent<Image>().sprite = new Sprite { name = "clock" };
 		Fill(gm.art);
 		Fill(gm);
 		foreach (FieldInfo f in typeof(UIManager).GetFields().Where(f => f.Name.StartsWith("pMenu")))

@@ -67,7 +67,7 @@ public class TrainingTests
 		Answer(true);
 		screen = World.Run("wait 2");
 		Assert.Contains("hintButton1 <RedHint>", screen);
-		Assert.Contains("hintImg1 image off", screen);
+		Assert.Contains("hintImg1/clock(Clone) [clock] | hintImg1 image off", screen);
 		World.Run("GameOfflineManager.UseHint 1");
 		Assert.Equal(35, GM.Instance.user.stars);
 
