@@ -1,4 +1,4 @@
-// Stand-in for Unity's Object.Instantiate: copies an object with its children and components. As
+// Stand-in for Unity's Object.Instantiate: copies a game object with its children and components. As
 // Unity's serializer does, it copies the public and [SerializeField] fields, points references to
 // objects inside the original at their copies, and gives a copied string field that is null "".
 using System;
@@ -14,14 +14,7 @@ namespace UnityEngine
 		public static T Copy<T>(T original) where T : Object
 		{
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null)
-			{
-				var asset = (T)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, asset, map);
-				asset.name = original.name;
-				return asset;
-			}
+			var source = (GameObject)(Object)original;
 			GameObject copy = Build(source, null, map);
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map);
