@@ -1,8 +1,8 @@
 // The start's engine side: it plays the Unity player's part for the game's scripts. It builds the
 // persistent GM object as the main menu scene's inspector would, lays out each scene as it loads,
-// runs one typed line in a frame of its own followed by the frames that settle it, and prints the
-// screen. Scenes are not Unity files here: the UI objects that a script's fields point to are blank
-// placeholders named after the field.
+// runs frames, runs one typed line in a frame of its own followed by the frames that settle it, and
+// prints the screen. Scenes are not Unity files here: the UI objects that a script's fields point to
+// are blank placeholders named after the field.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -29,15 +29,19 @@ public static class UnityPlayer
 	public const string OwnProduct = "tps";
 
 	const float FrameTime = 1 / 60f;
-	// As Unity's Time.maximumDeltaTime: a frame that comes late, after the start waited for a line, advances time by this at most.
+	// As Unity's Time.maximumDeltaTime: a frame that comes late, on a loaded machine, advances time by this at most.
 	const float MaximumDeltaTime = 1 / 3f;
+	// A line settles for both, so that its result is on the screen even when frames come late (Escape acts 0.25 s after the key, the scene swaps a frame later).
 	const float SettleTime = 0.3f;
+	const int SettleFrames = 24;
 	const float LoadTime = 1.1f;
 
 	static readonly Dictionary<string, Type[]> scenes = new Dictionary<string, Type[]>
 	{
 		["MainMenu"] = new[] { typeof(HeaderOffline), typeof(OurADS) },
 		["HeadQuarters"] = new[] { typeof(HeaderOffline) },
+		["Training"] = new[] { typeof(HeaderOffline) },
+		["Battle"] = new[] { typeof(HeaderOffline) },
 		["GameOffline"] = new[] { typeof(HeaderOffline), typeof(GameOfflineManager) },
 		["GameBot"] = new[] { typeof(HeaderBot), typeof(GameBotManager) },
 		["GameOnline"] = new[] { typeof(HeaderOnline), typeof(GameOnlineManager) },
@@ -64,7 +68,14 @@ public static class UnityPlayer
 	};
 
 	/// <summary>Placeholders that the scenes hold hidden until a script shows them.</summary>
-	static readonly string[] hiddenAtLoad = { "buttonLook" };
+	static readonly string[] hiddenAtLoad = { "buttonLook", "combo" };
+
+	/// <summary>Fields that a scene holds inside a panel of the same script, so that a hidden panel hides them.</summary>
+	static readonly Dictionary<string, string> insidePanel = new Dictionary<string, string>
+	{
+		["HeaderOffline.txtNickName"] = "LoggedIn", ["HeaderOffline.txtRank"] = "LoggedIn", ["HeaderOffline.AvatarIn"] = "LoggedIn", ["HeaderOffline.imgRank"] = "LoggedIn",
+		["OurADS.adsImg"] = "ads", ["InfoPanel.txtPrice"] = "buttonUnlock",
+	};
 
 	static readonly Stopwatch clock = new Stopwatch();
 	static double lastFrame;
@@ -150,7 +161,7 @@ public static class UnityPlayer
 	/// <summary>Points each empty UI field of a script at a blank placeholder named after the field, made as a child of the script's object.</summary>
 	static void Fill(Component script)
 	{
-		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).OrderBy(f => insidePanel.ContainsKey(script.GetType().Name + "." + f.Name)))
 		{
 			if (f.DeclaringType.Assembly != typeof(GM).Assembly) continue;
 			object value = f.GetValue(script);
@@ -174,6 +185,7 @@ public static class UnityPlayer
 	static Object Placeholder(Type type, string name, Component owner)
 	{
 		if (type == typeof(Sprite)) return new Sprite { name = name };
+		if (insidePanel.TryGetValue(owner.GetType().Name + "." + name, out string panel)) owner = ((GameObject)owner.GetType().GetField(panel).GetValue(owner)).transform;
 		if (type == typeof(GameObject))
 		{
 			// A field named pSomething is a prefab, instantiated by its reader.
@@ -185,6 +197,14 @@ public static class UnityPlayer
 			return go;
 		}
 		if (type == typeof(RectTransform)) return Child(name, owner).transform;
+		if (type == typeof(Slider))
+		{
+			// The scene wires the slider's On Value Changed to its script's Scroll.
+			Slider slider = Child(name, owner).AddComponent<Slider>();
+			slider.onValueChangedTarget = (MonoBehaviour)owner;
+			slider.onValueChangedMethod = "Scroll";
+			return slider;
+		}
 		if (type.Namespace == "UnityEngine.UI") return Child(name, owner).AddComponent(type);
 		return null;
 	}
@@ -212,13 +232,14 @@ public static class UnityPlayer
 			case "key": EngineLoop.HoldKey(Enum.Parse<KeyCode>(words[1])); RunFrame(null); break;
 			case "quit": RunFrame(Application.Quit); return;
 			case "slide": RunFrame(() => Gesture(words[1], go => go.GetComponent<Slider>().value = Number(words[2]))); break;
-			case "drag": RunFrame(() => Gesture(words[1], go => go.transform.localPosition = new Vector2(Number(words[2]), Number(words[3])))); break;
+			case "drag": RunFrame(() => Gesture(words[1], go => { go.transform.localPosition = new Vector2(Number(words[2]), Number(words[3])); ScrollControl(go); })); break;
 			default:
 				if (call.Success) RunFrame(() => Call(call.Groups[1].Value, call.Groups[2].Success ? int.Parse(call.Groups[2].Value) : 1, call.Groups[3].Value, words.Skip(1).FirstOrDefault()));
 				else RunFrame(() => Click(words[0]));
 				break;
 		}
-		if (!EngineLoop.quitRequested) RunFrames(SettleTime);
+		float end = Time.time + SettleTime;
+		for (int frames = 0; (Time.time < end || frames < SettleFrames) && !EngineLoop.quitRequested; frames++) RunFrame(null);
 	}
 
 	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
@@ -233,25 +254,36 @@ public static class UnityPlayer
 		Object.Destroy(button);
 	}
 
-	/// <summary>What a scene button wired to a public method does: calls it on the K-th active object of that type.</summary>
+	/// <summary>What a scene button wired to a public method does: calls it on the K-th active object of that type under the scene's Canvas (its scripts and open pop-ups).</summary>
 	static void Call(string typeName, int k, string methodName, string argument)
 	{
 		Type type = typeof(GM).Assembly.GetType(typeName) ?? throw new ArgumentException("No script named " + typeName);
-		Component target = EngineLoop.ActiveObjects().SelectMany(go => go.GetComponents<Component>()).Where(c => type.IsInstanceOfType(c)).ElementAtOrDefault(k - 1);
+		GameObject canvas = GameObject.Find("Canvas");
+		Component target = (canvas ? Under(canvas) : Enumerable.Empty<GameObject>()).SelectMany(go => go.GetComponents<Component>()).Where(c => type.IsInstanceOfType(c)).ElementAtOrDefault(k - 1);
 		if (target == null) { Console.WriteLine("No active " + typeName + (k > 1 ? " #" + k : "")); return; }
 		MethodInfo method = type.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public) ?? throw new ArgumentException("No public method " + typeName + "." + methodName);
 		object[] args = method.GetParameters().Select(p => Convert.ChangeType(argument, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
 		method.Invoke(target, args);
 	}
 
-	/// <summary>A gesture on a placeholder, then the Scroll handler that the scene wires to it on the script that owns it.</summary>
+	static IEnumerable<GameObject> Under(GameObject go)
+	{
+		return go.activeSelf ? go.transform.Cast<Transform>().SelectMany(child => Under(child.gameObject)).Prepend(go) : Enumerable.Empty<GameObject>();
+	}
+
+	/// <summary>A gesture on a placeholder.</summary>
 	static void Gesture(string name, Action<GameObject> gesture)
 	{
 		GameObject go = EngineLoop.ActiveObjects().FirstOrDefault(o => o.name == name);
 		if (go == null) { Console.WriteLine("No active " + name); return; }
 		gesture(go);
-		foreach (MonoBehaviour owner in go.transform.parent.GetComponents<MonoBehaviour>())
-			owner.GetType().GetMethods().FirstOrDefault(m => m.Name.StartsWith("Scroll") && m.GetParameters().Length == 0)?.Invoke(owner, null);
+	}
+
+	/// <summary>The ScrollControl handler that the scene wires to a dragged panel, on the script that owns it.</summary>
+	static void ScrollControl(GameObject panel)
+	{
+		foreach (MonoBehaviour owner in panel.transform.parent.GetComponents<MonoBehaviour>())
+			owner.GetType().GetMethod("ScrollControl")?.Invoke(owner, null);
 	}
 
 	static void RunFrames(float seconds)
@@ -260,7 +292,8 @@ public static class UnityPlayer
 		while (Time.time < end && !EngineLoop.quitRequested) RunFrame(null);
 	}
 
-	static void RunFrame(Action input)
+	/// <summary>Runs one frame, in real time when realTime is set; input, if given, is handled in it.</summary>
+	public static void RunFrame(Action input)
 	{
 		float dt = FrameTime;
 		if (realTime)

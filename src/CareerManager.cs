@@ -33,13 +33,13 @@ public class CareerManager: MonoBehaviour {
 		{
 			txtRank2.text = Data.ranks.title[GM.Instance.user.currentRank];
 			imgRank2.sprite = GM.Instance.art.imgRanks [GM.Instance.user.currentRank];
-			// At the top rank numWins2 equals numWins1; if numWins1 also equals numWins0, the
-			// division is 0/0.
+			// At the top rank numWins2 equals numWins1, so the bar is full; if numWins1 also
+			// equals numWins0, the division is 0/0, which is taken as full too.
 			numWins2 = numWins1;
 		}
 
 		float dopCost = (numWins1-numWins0) / (numWins2-numWins0);
-		if(dopCost>1)dopCost=1;
+		if(dopCost>1 || float.IsNaN(dopCost))dopCost=1;
 		progressBar.transform.localScale = new Vector2 (dopCost, 1);
 	}
 }

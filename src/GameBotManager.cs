@@ -185,12 +185,12 @@ public class GameBotManager : MonoBehaviour {
 	public void GetAnswer(int numAnswer)
 	{
 		GM.Instance.audioManager.Play ("SoundButton");
-		// Once response is set, this screen ignores further clicks. Under doubleShot, the first
+		// Once response is set, this screen ignores further clicks. Under doubleShot, a wrong first
 		// click leaves it unset so a second answer is accepted.
 		if (response)
 			return;
 		
-		if(!doubleShot)
+		if(!doubleShot || numAnswer == GM.Instance.bot.level.numAnswerRight)
 			response = true;
 
 		Animator butAn = buttonAnswer1.GetComponent<Animator> ();

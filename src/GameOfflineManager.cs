@@ -105,6 +105,7 @@ public class GameOfflineManager : MonoBehaviour {
             int multiplier = 0;
             multiplier = Mathf.FloorToInt(Game.numRightAnswers / 10f) + 1;
             combo.GetComponentInChildren<Text>().text = multiplier.ToString() + "X";
+            ShowCombo();
             
             // Cases test the multiplier minus one, so case 1 fires at 10 right answers, case 2 at
             // 20, case 5 at 50 and case 10 at 100.
@@ -289,9 +290,9 @@ public class GameOfflineManager : MonoBehaviour {
         if (response)
             return;
 
-        // With doubleShot active the first answer does not lock input, so a wrong pick can be
-        // followed by another.
-        if(!doubleShot)
+        // With doubleShot active a wrong first pick does not lock input, so it can be followed by
+        // another; a right pick decides the question.
+        if(!doubleShot || numAnswer == Game.level.numAnswerRight)
         response = true;
 
         Animator _anim = buttonAnswer1.GetComponent<Animator>();

@@ -233,7 +233,7 @@ public class GameOnlineManager : MonoBehaviour {
 
         if (response)
             return;
-        if(!doubleShot)
+        if(!doubleShot || numAnswer == GM.Instance.player.level.numAnswerRight)
         response = true;
 
         Animator _anim = buttonAnswer1.GetComponent<Animator>();

@@ -159,11 +159,11 @@ public class InfoPanel : MonoBehaviour {
 								index = Game.libraryT.key.IndexOf(Game.tItems.num[id]);
 						}
 
-						Data.CheckLyb();
 						// Adding 50 pushes the value past the unlock threshold, however many
 						// answers were recorded before.
 						Game.libraryT.value[index] += 50;
 						Data.SaveLibrary();
+						Data.CheckLyb();
 
 						GM.Instance.AddStars(-price);
 

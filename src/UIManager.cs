@@ -88,13 +88,13 @@ public class UIManager : MonoBehaviour {
     switch (SceneManager.GetActiveScene().name) {
       case "GameOffline": LoadScene("Training"); break;
       case "GameOnline": LoadScene("Battle"); break;
-      case "GameBot": LoadScene("Battle"); break;
+      case "GameBot": GM.Instance.bot.CancelInvoke(); LoadScene("Battle"); break;
       case "Achievements": LoadScene("HeadQuarters"); break;
       case "Career": LoadScene("HeadQuarters"); break;
       case "Library": LoadScene("HeadQuarters"); break;
       case "LibraryCategoria": LoadScene("HeadQuarters"); break;
       case "HeadQuarters": LoadScene("MainMenu"); break;
-      case "Battle": LoadScene("MainMenu"); break;
+      case "Battle": GM.Instance.unet.DisconnectMatch(); LoadScene("MainMenu"); break;
       case "Training": LoadScene("MainMenu"); break;
       case "MainMenu": Application.Quit(); break;
     }

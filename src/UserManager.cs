@@ -62,9 +62,11 @@ public class UserManager : MonoBehaviour {
                 stars = userDB.stars;
                 winPoints = userDB.winPoints;
                 noAds = userDB.noAds;
-                if (userDB.libraryTanks != string.Empty) Data.libraryTanks = JsonUtility.FromJson<Dict>(userDB.libraryTanks);
-                if (userDB.libraryPlanes != string.Empty) Data.libraryPlanes = JsonUtility.FromJson<Dict>(userDB.libraryPlanes);
-                if (userDB.libraryShips != string.Empty) Data.libraryShips = JsonUtility.FromJson<Dict>(userDB.libraryShips);
+                if (userDB.libraryTanks != string.Empty) PlayerPrefs.SetString("jsonLibraryTanks4", userDB.libraryTanks);
+                if (userDB.libraryPlanes != string.Empty) PlayerPrefs.SetString("jsonLibraryPlanes", userDB.libraryPlanes);
+                if (userDB.libraryShips != string.Empty) PlayerPrefs.SetString("jsonLibraryShips", userDB.libraryShips);
+                Data.LoadLibrary();
+                if (Game.cCategoria > 0) Game.libraryT = new[] { Data.libraryTanks, Data.libraryPlanes, Data.libraryShips }[Game.cCategoria - 1];
                 if (userDB.achievements != string.Empty) Data.achievements = JsonUtility.FromJson<Ach>(userDB.achievements);
                 GM.Instance.ShowStars();
                 AddWinPoints(0);

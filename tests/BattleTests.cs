@@ -64,6 +64,19 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void EscapeLeavesTheSearchAndTheBotMatch()
+	{
+		Search(0, "key Escape");
+		Assert.Empty(Rooms());
+
+		Bot bot = GM.Instance.bot;
+		World.Run("ButtonBattle", "ButtonTanksOnline", "wait 25");
+		// The player has answered and the bot has not yet.
+		while (bot.p1Answers <= bot.p2Answers) World.Run("GameBotManager.GetAnswer " + bot.level.numAnswerRight, "wait 1");
+		Assert.Contains("=== Battle ===", World.Run("key Escape", "wait 14"));
+	}
+
+	[Fact]
 	public void BotMatchWonPaysStarsForSpeedAndRank()
 	{
 		string screen = Search(0, "wait 25");
@@ -102,7 +115,8 @@ public class BattleTests
 	public void OnlineRoundRulesOnTheHostsPlayer()
 	{
 		// Player 2 joins the hosted room: its CmdStartGame and CmdSetName reach the host.
-		Search(0, "Player.CmdStartGame");
+		Search(0);
+		World.Call(() => Object.FindObjectOfType<Player>().CmdStartGame());
 		Player host = GM.Instance.player;
 		FromClient(host, "CmdSetName", "Петя", 2, "", 2);
 		FromClient(host, "CmdReady", 2);

@@ -27,6 +27,8 @@ public class HeadQuartersTests
 		World.Run("ButtonVK");
 		GM.Instance.user.AddWinPoints(21);
 		Assert.Contains("CareerManager: imgRank2 [imgRanks[3]] | txtRank2 \"Сержант\" | progressBar scale 0.4 x 1", World.Run("ButtonCareer"));
+		GM.Instance.user.AddWinPoints(579);
+		Assert.Contains("CareerManager: imgRank2 [imgRanks[11]] | txtRank2 \"Майор\"\n", World.Run("ButtonBackHeadQuarters", "ButtonCareer"));
 	}
 
 	[Fact]
@@ -39,5 +41,6 @@ public class HeadQuartersTests
 		Assert.Contains("♪ SoundButton at volume 0.25", World.Run("ButtonMenuToolsClose"));
 		World.Restart();
 		Assert.Contains("slider 0.25", World.Run("ButtonMenuToolsOpen"));
+		Assert.Contains("♪ SoundButton at volume 0.25", World.Run("ButtonMenuToolsClose"));
 	}
 }

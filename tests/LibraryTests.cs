@@ -31,6 +31,7 @@ public class LibraryTests
 		int k = System.Array.IndexOf(Rows(screen), answered) + 1;
 		screen = World.Run("InfoPanel#" + k + ".Unlock");
 		Assert.Contains("buttonUnlock hidden", Row(screen, answered));
+		Assert.DoesNotContain("txtPrice", Row(screen, answered));
 		Assert.Contains("txtStars \"33\"", screen);
 		Assert.Contains("pop-up pMenuInfo [MenuInfo]: imgTank [" + Game.tItems.fileName[k - 1] + "] | txtName \"" + answered + "\" | txtInfo \"" + Game.tItems.info[k - 1] + "\"",
 			World.Run("InfoPanel#" + k + ".MenuInfoOpen"));
@@ -61,6 +62,10 @@ public class LibraryTests
 		Assert.Equal("LT vz.38", rows[0]);
 		Assert.DoesNotContain("ИС-2", rows);
 		Assert.Equal(new[] { "ИС-2" }, Rows(World.Run("ButtonFilter4")));
+
+		// Unlocking the only Czechoslovak tank gives its medal at once.
+		World.Run("ButtonFilter3", "InfoPanel#1.Unlock");
+		Assert.Contains(33, Data.achievements.key);
 	}
 
 	[Fact]

@@ -9,6 +9,7 @@ public class ShopTests
 	public void BillingDeclinesUntilTheTestMakesItPayThenAPackAddsStarsAndNoAdsHoldsAfterRestart()
 	{
 		World.Start();
+		Assert.Contains("No active UserManager", World.Run("UserManager.NoAds", "GM.AddStars 300"));
 		World.Run("OpenMenuNoStars", "ButtonMenuShopOpen");
 		string screen = World.Run("ButtonBuyPos0");
 		Assert.Contains("Store: the purchase of spack0 is declined", screen);
@@ -52,7 +53,7 @@ public class ShopTests
 		Assert.Contains("pop-up pMenuOnlineLose [MenuLose]", screen);
 		Assert.DoesNotContain("Ad:", screen);
 		Assert.Contains("Ad: skippable video", World.Run("ButtonMOnlineLoseClose"));
-		Assert.Contains("Ad: banner", World.Run("AppodealManager.ShowBanner"));
+		Assert.Contains("Ad: banner", World.Call(() => GM.Instance.appodeal.ShowBanner()));
 	}
 
 	[Fact]
@@ -63,7 +64,7 @@ public class ShopTests
 		World.Run("ButtonTraining", "ButtonTanksOff", "ButtonSubC4(1)");
 		string screen = World.Run(Answer(false), "wait 2");
 		Assert.Contains("pop-up pMenuGameOver", screen);
-		screen += World.Run("ButtonMOnlineLoseClose", "AppodealManager.ShowBanner");
+		screen += World.Run("ButtonMOnlineLoseClose") + World.Call(() => GM.Instance.appodeal.ShowBanner());
 		Assert.DoesNotContain("Ad:", screen);
 	}
 }

@@ -22,7 +22,7 @@ public class StartTests
 		Assert.Contains("=== HeadQuarters ===", World.Run("ButtonHeadQuarters"));
 		Assert.Contains("=== MainMenu ===", World.Run("key Escape"));
 		Assert.Contains("=== GameOffline ===", World.Run("ButtonTraining", "ButtonShipsOff", "ButtonSubC1(3)"));
-		Assert.Contains("=== Training ===", World.Run("key Escape"));
+		Assert.Contains("=== Training ===\nHeaderOffline: buttonBack hidden | txtStars \"50\"", World.Run("key Escape"));
 		Assert.Contains("=== MainMenu ===", World.Run("ButtonBackMainMenu"));
 		World.Run("key Escape");
 		Assert.True(UnityEngine.EngineLoop.quitRequested);

@@ -46,9 +46,10 @@ public class TrainingTests
 		World.Start();
 		World.Run("ButtonTraining", "ButtonAirplanesOff", "ButtonSubC4(2)");
 		for (int i = 0; i < 9; i++) { Answer(true); World.Run("wait 2"); }
-		Assert.DoesNotContain("combo", World.Run());
+		Assert.Contains("combo hidden", World.Run());
 		Answer(true);
 		Assert.Contains("combo \"2X\"", World.Run("wait 2"));
+		Assert.Contains("combo hidden", World.Run("wait 1"));
 		Assert.Contains(6, Data.achievements.key);
 	}
 
@@ -83,6 +84,14 @@ public class TrainingTests
 		Answer(true);
 		World.Run("wait 2");
 		Assert.Equal(3, Game.numRightAnswers);
+
+		// A right pick under the double shot decides the question.
+		Answer(true);
+		World.Run("wait 2", "GameOfflineManager.UseHint 3");
+		Answer(true);
+		Assert.DoesNotContain("<Red>", Answer(false));
+		Assert.DoesNotContain("pMenuGameOver", World.Run("wait 2"));
+		Assert.Equal(5, Game.numRightAnswers);
 	}
 
 	[Fact]
@@ -94,7 +103,7 @@ public class TrainingTests
 		string screen = World.Run("GameOfflineManager.UseHint 1");
 		Assert.Contains("pop-up pMenuNoStars", screen);
 		Assert.Contains("txtStars \"10\"", screen);
-		Assert.DoesNotContain("hidden", screen.Split('\n').First(l => l.StartsWith("GameOfflineManager")));
+		Assert.DoesNotMatch("buttonAnswer. hidden", screen);
 		Assert.Contains("hintButton2 <RedHint>", World.Run("ButtonMenuNoStarsClose", "GameOfflineManager.UseHint 2"));
 		Assert.Equal(0, GM.Instance.user.stars);
 	}

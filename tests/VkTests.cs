@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
+using UnityEngine;
 using Xunit;
 
 public class VkTests
@@ -22,14 +24,14 @@ public class VkTests
 		Assert.Contains("txtInfo \"Для просмотра библиотеки", World.Run("ButtonMenuAuthClose", "ButtonLibrary"));
 		Assert.Contains("txtInfo \"Для раскрытия полного", World.Run("ButtonMenuAuthClose", "ButtonMenuAuthOpen"));
 		string header = World.Run("ButtonVK");
-		Assert.Contains("txtNickName \"Иван\" | txtRank \"Рядовой\" | LoggedOut hidden", header);
+		Assert.Contains("LoggedIn/txtNickName \"Иван\" | LoggedIn/txtRank \"Рядовой\" | LoggedIn/AvatarIn [photo_200] | LoggedIn/imgRank [imgRanks[0]] | LoggedOut hidden", header);
 		Assert.DoesNotContain("pop-up", header);
 		Assert.Contains("=== Battle ===", World.Run("ButtonBattle"));
 		World.Restart();
 		Assert.Contains("=== Career ===", World.Run("ButtonHeadQuarters", "ButtonCareer"));
-		Assert.Contains("LoggedIn hidden", World.Run("ButtonLogOut"));
+		Assert.Contains("txtStars \"50\" | LoggedIn hidden\n", World.Run("ButtonLogOut"));
 		Assert.Contains("txtInfo \"Для отслеживания получаемых вами наград", World.Run("ButtonAchievements"));
-		Assert.Contains("VK error 5: User authorization failed", World.Run("VkController.GetMyDataFromVk 3"));
+		Assert.Contains("VK error 5: User authorization failed", World.Call(() => GM.Instance.vkManager.GetMyDataFromVk(3)));
 		World.Restart();
 		Assert.Contains("LoggedIn hidden", World.Run());
 	}
@@ -47,14 +49,22 @@ public class VkTests
 		Assert.Equal(1, Cloud().GetProperty("currentRank").GetInt32());
 		Assert.Equal(60, Cloud().GetProperty("allStars").GetInt32());
 		Assert.Equal("{\"key\":[6]}", Cloud().GetProperty("achievements").GetString());
-		int library = Data.libraryTanks.key.Count;
+		string library = JsonUtility.ToJson(Data.libraryTanks);
 
+		// The second device restores in the category it plays, keeps what it answers next, and
+		// still holds it after a restart.
 		string cloud = Environment.GetEnvironmentVariable("DYNAMODB_FOLDER");
 		World.Start();
 		Environment.SetEnvironmentVariable("DYNAMODB_FOLDER", cloud);
-		Assert.Contains("txtStars \"60\" | txtNickName \"Иван\" | txtRank \"Ефрейтор\"", World.Run("ButtonVK"));
-		Assert.Equal(library, Data.libraryTanks.key.Count);
+		World.Run("ButtonTraining", "ButtonTanksOff", "ButtonSubC4(1)");
+		Assert.Contains("txtStars \"60\" | LoggedIn/txtNickName \"Иван\" | LoggedIn/txtRank \"Ефрейтор\"", World.Run("ButtonVK"));
+		Assert.Equal(library, JsonUtility.ToJson(Data.libraryTanks));
 		Assert.Equal(new[] { 6 }, Data.achievements.key);
+		RightAnswers(1);
+		World.Restart();
+		World.Run("wait 1");
+		Assert.Equal(11, Data.libraryTanks.value.Sum());
+		Assert.Equal(JsonUtility.ToJson(Data.libraryTanks), Cloud().GetProperty("libraryTanks").GetString());
 	}
 
 	[Fact]
@@ -67,7 +77,7 @@ public class VkTests
 		Directory.CreateDirectory(Path.GetDirectoryName(CloudFile));
 		string record = "{\"userId\":\"VK1\",\"userPsw\":\"other\",\"allStars\":900,\"stars\":900,\"winPoints\":50,\"libraryTanks\":\"\",\"libraryPlanes\":\"\",\"libraryShips\":\"\",\"achievements\":\"\"}";
 		File.WriteAllText(CloudFile, record);
-		Assert.Contains("txtStars \"60\" | txtNickName \"Иван\" | txtRank \"Ефрейтор\"", World.Run("ButtonVK", "wait 1"));
+		Assert.Contains("txtStars \"60\" | LoggedIn/txtNickName \"Иван\" | LoggedIn/txtRank \"Ефрейтор\"", World.Run("ButtonVK", "wait 1"));
 		Assert.Equal(record, File.ReadAllText(CloudFile));
 		record = record.Replace("900", "10");
 		File.WriteAllText(CloudFile, record);

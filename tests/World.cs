@@ -42,10 +42,21 @@ public static class World
 	/// <summary>Runs the lines; gives what they printed, then the screen.</summary>
 	public static string Run(params string[] lines)
 	{
+		return Printed(() => { foreach (string line in lines) UnityPlayer.Run(line); });
+	}
+
+	/// <summary>A call of the game's own code that no scene button makes, in a frame of its own, then the frames that settle a line; gives what it printed, then the screen.</summary>
+	public static string Call(Action call)
+	{
+		return Printed(() => { UnityPlayer.RunFrame(call); UnityPlayer.Run("wait 0.3"); });
+	}
+
+	static string Printed(Action run)
+	{
 		TextWriter console = Console.Out;
 		var printed = new StringWriter();
 		Console.SetOut(printed);
-		try { foreach (string line in lines) UnityPlayer.Run(line); }
+		try { run(); }
 		finally { Console.SetOut(console); }
 		Assert.Empty(EngineLoop.errors);
 		return printed + UnityPlayer.Screen();

@@ -187,6 +187,8 @@ namespace UnityEngine
 			invokes.Add(new PendingInvoke { target = target, method = method, due = time + delay });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour target) { invokes.RemoveAll(i => i.target == target); }
+
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
 		{
 			var r = new Routine { owner = owner, body = body };

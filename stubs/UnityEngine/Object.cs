@@ -146,6 +146,9 @@ namespace UnityEngine
 		/// <summary>Calls the named method of this script, private ones too, after the delay in seconds.</summary>
 		public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time); }
 
+		/// <summary>Cancels every pending Invoke of this script.</summary>
+		public void CancelInvoke() { EngineLoop.CancelInvoke(this); }
+
 		public static void print(object message) { Debug.Log(message); }
 	}
 

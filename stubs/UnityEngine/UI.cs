@@ -1,5 +1,6 @@
 // Stand-in for the Unity UI components that the game's scripts call (UnityEngine.UI, EventSystems,
-// Analytics): blank components holding the values the scripts set, for the start to print.
+// Analytics): blank components holding the values the scripts set, for the start to print. A Slider
+// calls the handler wired to it when its value changes, as Unity's does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +23,21 @@ namespace UnityEngine.UI
 
 	public class Slider : Behaviour
 	{
-		public float value;
+		/// <summary>On Value Changed as the scene wires it: a method of a script, called whenever the value changes, from code or from a drag.</summary>
+		public MonoBehaviour onValueChangedTarget;
+		public string onValueChangedMethod;
+		[SerializeField] float current;
+
+		public float value
+		{
+			get { return current; }
+			set
+			{
+				if (current == value) return;
+				current = value;
+				if (onValueChangedTarget) onValueChangedTarget.GetType().GetMethod(onValueChangedMethod).Invoke(onValueChangedTarget, null);
+			}
+		}
 	}
 
 	public class ScrollRect : Behaviour { }

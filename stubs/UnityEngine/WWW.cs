@@ -1,8 +1,8 @@
 // Stand-in for Unity's WWW. A file:// address reads the file; a missing file gives an error and no
 // bytes. An http(s) address is read from the folder that the setting UNITY_WWW_ROOT names, as
-// <folder>/<host>/<path>, standing in for that server on this machine; without the setting it fails
-// as an unreachable server does. Pictures are not decoded: LoadImageIntoTexture leaves the texture
-// blank, named after the picture it stands for.
+// <folder>/<host>/<path>, standing in for that server on this machine; without the setting, or with
+// it empty, it fails as an unreachable server does. Pictures are not decoded: LoadImageIntoTexture
+// leaves the texture blank, named after the picture it stands for.
 using System;
 using System.IO;
 
@@ -25,7 +25,7 @@ namespace UnityEngine
 			else if (Uri.TryCreate(url, UriKind.Absolute, out Uri uri) && (uri.Scheme == "http" || uri.Scheme == "https"))
 			{
 				string root = Environment.GetEnvironmentVariable("UNITY_WWW_ROOT");
-				if (root == null) { error = "Cannot resolve destination host"; return; }
+				if (string.IsNullOrEmpty(root)) { error = "Cannot resolve destination host"; return; }
 				path = Path.Combine(Path.GetFullPath(root), uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
 			}
 			if (path != null && File.Exists(path)) bytes = File.ReadAllBytes(path);
