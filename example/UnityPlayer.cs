@@ -238,8 +238,7 @@ public static class UnityPlayer
 				else RunFrame(() => Click(words[0]));
 				break;
 		}
-		float end = Time.time + SettleTime;
-		for (int frames = 0; (Time.time < end || frames < SettleFrames) && !EngineLoop.quitRequested; frames++) RunFrame(null);
+		RunFrames(SettleTime, SettleFrames);
 	}
 
 	static float Number(string word) { return float.Parse(word, CultureInfo.InvariantCulture); }
@@ -286,10 +285,11 @@ public static class UnityPlayer
 			owner.GetType().GetMethod("ScrollControl")?.Invoke(owner, null);
 	}
 
-	static void RunFrames(float seconds)
+	/// <summary>Runs frames for the seconds of frame time and at least the number of frames given.</summary>
+	static void RunFrames(float seconds, int minFrames = 0)
 	{
 		float end = Time.time + seconds;
-		while (Time.time < end && !EngineLoop.quitRequested) RunFrame(null);
+		for (int frames = 0; (Time.time < end || frames < minFrames) && !EngineLoop.quitRequested; frames++) RunFrame(null);
 	}
 
 	/// <summary>Runs one frame, in real time when realTime is set; input, if given, is handled in it.</summary>
