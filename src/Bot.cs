@@ -94,8 +94,9 @@ public class Bot : MonoBehaviour
 		GM.Instance.NewStartTime ();
 		GM.Instance.uiManager.LoadScene ("GameBot");
 
-		// The bot answers after a random 0.3 to 13 seconds. This Invoke is not cancelled when the
-		// level changes.
+		// The bot answers after a random 0.3 to 13 seconds. An answer still pending from a level that
+		// timed out is cancelled, so the bot answers once a level.
+		CancelInvoke ();
 		Invoke ("AnswerBot", Random.Range(0.3f,13));
     }
 

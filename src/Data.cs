@@ -149,13 +149,12 @@ public static class Data
         switch (numCell)
         {
             case 1:
-                // Only the highest star tier reached is granted on each call, so lower tiers are
-                // granted only if checked while passed.
+                // Every star tier passed is granted, also when one gain passes several.
                 if (GM.Instance.user.allStars > 100000) AddAch(5);
-                else if (GM.Instance.user.allStars > 20000) AddAch(4);
-                else if (GM.Instance.user.allStars > 5000) AddAch(3);
-                else if (GM.Instance.user.allStars > 1000) AddAch(2);
-                else if (GM.Instance.user.allStars > 500) AddAch(1);
+                if (GM.Instance.user.allStars > 20000) AddAch(4);
+                if (GM.Instance.user.allStars > 5000) AddAch(3);
+                if (GM.Instance.user.allStars > 1000) AddAch(2);
+                if (GM.Instance.user.allStars > 500) AddAch(1);
                 break;
             case 2:
                 if (dopInfo == 10) AddAch(8);

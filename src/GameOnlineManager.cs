@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using System;
 
 /// <summary>
-/// Drives one question of an online match; the question comes from GM.Instance.player.level, while
-/// the gold border check reads Game.level.
+/// Drives one question of an online match; the question, and the gold border's check, come from
+/// GM.Instance.player.level.
 /// </summary>
 public class GameOnlineManager : MonoBehaviour {
 
@@ -46,7 +46,7 @@ public class GameOnlineManager : MonoBehaviour {
             imgQuestion.sprite = result;
         }));
 
-        int idLib = Game.level.idAnswer[Game.level.numAnswerRight] + 1;
+        int idLib = GM.Instance.player.level.idAnswer[GM.Instance.player.level.numAnswerRight] + 1;
 
         int index = Game.libraryT.key.IndexOf(idLib);
         if (index > -1 && Game.libraryT.value[index] > 50)

@@ -73,16 +73,16 @@ public class HeaderOnline : MonoBehaviour {
 	
 
 		/// <summary>
-		/// Re-arms itself every 0.5 s while the player exists and the round is stopped. After
-		/// CONST.TIME_DISCONNECT * 2 tries (about TIME_DISCONNECT seconds) it gives up and counts a
-		/// win by exit.
+		/// Re-arms itself every 0.5 s while the round is stopped. Once the player is gone (the
+		/// connection dropped), or after CONST.TIME_DISCONNECT * 2 tries (about TIME_DISCONNECT
+		/// seconds), it gives up and counts a win by exit.
 		/// </summary>
 		private void WaitEnd() {
 
-				if(GM.Instance.player != null && GM.Instance.act == false) {
+				if(GM.Instance.act == false) {
 						// attempts is reset only in Start, so the retry budget covers one header
 						// lifetime.
-						if(attempts >= CONST.TIME_DISCONNECT * 2) {
+						if(GM.Instance.player == null || attempts >= CONST.TIME_DISCONNECT * 2) {
 								Debug.Log("TimeOutWin");
 								GameOverWinExit();
 								return;

@@ -227,14 +227,12 @@ public class UIManager : MonoBehaviour {
                             GM.Instance.audioManager.Play("SoundLoseOffline"); 
                               break;
       case "OpenMenuOnlineWinExit": 
-                            // Stars are credited here as the window opens, and credited again by
-                            // ButtonMOnlineWinExitClose, so this path pays the online price twice.
+                            // The online price is credited here as the window opens, once for the win.
                             GM.Instance.AddStars(CONST.GAME_PRICE_ONLINE); 
                             OpenMenu(pMenuOnlineWinExit); 
                               break;
       case "ButtonMOnlineWinExitClose": 
                             GM.Instance.unet.DisconnectMatch(); 
-                            GM.Instance.AddStars(CONST.GAME_PRICE_ONLINE); 
                             LoadScene("Battle"); 
                               
                             GM.Instance.appodeal.ShowVideo();

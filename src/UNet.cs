@@ -80,7 +80,7 @@ public class UNet : NetworkManager {
     public override void OnClientDisconnect(NetworkConnection conn) {
         Debug.Log("OnClientDisconnect");
         Debug.LogWarning("SERVER MUST HAVE DISCONNECTED?!");
-        FindRoom();
+        base.OnClientDisconnect(conn);
     }
     public void OnConnected(NetworkMessage msg) {
         Debug.Log("Connected!");

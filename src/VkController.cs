@@ -6,25 +6,24 @@ using System.Security.Cryptography;
 using System.Text;
 public class VkController : MonoBehaviour {
     public void LoginVk() {
-        GM.Instance.vk.LoggedIn += () => {
-            startWorkingWithVk();
-        };
+        GM.Instance.vk.LoggedIn -= startWorkingWithVk;
+        GM.Instance.vk.LoggedIn += startWorkingWithVk;
         GM.Instance.vk.Login();
     }
     public void LogoutVk() {
-        GM.Instance.vk.LoggedOut += () => {
-            stopWorkingWithVk();
-        };
+        GM.Instance.vk.LoggedOut -= stopWorkingWithVk;
+        GM.Instance.vk.LoggedOut += stopWorkingWithVk;
         GM.Instance.vk.Logout();
     }
     public void startWorkingWithVk() {
         if (VKToken.TokenValidFor() < 120) {
             LoginVk();
+            return;
         }
         GetMyDataFromVk(3);
     }
     public void stopWorkingWithVk() {
-        if(VKToken.TokenValidFor() < 120) {
+        if(VKToken.TokenValidFor() > 0) {
             LogoutVk();
         }
         GM.Instance.user.isUserLoggedIn = false;
@@ -52,6 +51,7 @@ public class VkController : MonoBehaviour {
             GM.Instance.user.userId = "VK" + user.id.ToString();
             MD5 md5Hash = MD5.Create();
             GM.Instance.user.userPsw = GetMd5Hash(md5Hash, GM.Instance.user.userId + "123").Substring(0,10);
+            md5Hash.Clear();
             GM.Instance.user.isUserLoggedIn = true;
             GM.Instance.user.AuthCompleted();
         }

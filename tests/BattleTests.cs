@@ -36,6 +36,17 @@ public class BattleTests
 		return World.Run(then);
 	}
 
+	// Player 2 joins the hosted room: its CmdStartGame and CmdSetName reach the host.
+	static Player HostedMatch()
+	{
+		Search(0);
+		World.Call(() => Object.FindObjectOfType<Player>().CmdStartGame());
+		Player host = GM.Instance.player;
+		FromClient(host, "CmdSetName", "Петя", 2, "", 2);
+		FromClient(host, "CmdReady", 2);
+		return host;
+	}
+
 	[Fact]
 	public void SearchHostsOrJoinsARoomAndLeavesIt()
 	{
@@ -61,6 +72,20 @@ public class BattleTests
 		// The bot match drops the room once GameBot has loaded, so no new search starts.
 		Assert.Contains("=== GameBot ===", World.Run("wait 25"));
 		Assert.Equal(1, Rooms()[1].currentSize);
+	}
+
+	[Fact]
+	public void AJoinedPlayerWhoseHostLeavesStopsBeforeItSearchesAgain()
+	{
+		World.Start();
+		World.Run("ButtonVK", "ButtonBattle");
+		NewRoom("tanks_other");
+		World.Run("ButtonTanksOnline");
+		// The host leaves: the client stops, then its new search hosts a room of its own.
+		Player joined = Object.FindObjectOfType<Player>();
+		World.Call(() => GM.Instance.unet.OnClientDisconnect(new NetworkConnection()));
+		Assert.False(joined);
+		Assert.True(Object.FindObjectOfType<Player>().isServer);
 	}
 
 	[Fact]
@@ -97,6 +122,12 @@ public class BattleTests
 	{
 		Search(0, "wait 25");
 		Bot bot = GM.Instance.bot;
+		// Rounds that run out before the bot answers (their frames came late): the bot answers the
+		// next round once.
+		World.Call(TimeRunsOut);
+		World.Call(TimeRunsOut);
+		World.Run("wait 14");
+		Assert.Equal(bot.p1Answers + 1, bot.p2Answers);
 		string screen = World.Run("GameBotManager.GetAnswer " + (bot.level.numAnswerRight + 1) % 4, "wait 14");
 		Assert.DoesNotContain("bulbRed", screen);
 		// The bot now answers right (an answer drawn before may void one more round).
@@ -114,12 +145,7 @@ public class BattleTests
 	[Fact]
 	public void OnlineRoundRulesOnTheHostsPlayer()
 	{
-		// Player 2 joins the hosted room: its CmdStartGame and CmdSetName reach the host.
-		Search(0);
-		World.Call(() => Object.FindObjectOfType<Player>().CmdStartGame());
-		Player host = GM.Instance.player;
-		FromClient(host, "CmdSetName", "Петя", 2, "", 2);
-		FromClient(host, "CmdReady", 2);
+		Player host = HostedMatch();
 		Assert.Contains("txtStars \"35\" | txtNickName2 \"Петя\"", World.Run("wait 1"));
 
 		// Both wrong: player 2 says nothing, and the host's time-out answers wrong for it.
@@ -139,6 +165,21 @@ public class BattleTests
 		Assert.Contains("SoundRedLampEnemy", screen);
 		FromClient(host, "CmdReady", 2);
 		Assert.Contains("pop-up pMenuOnlineWin", World.Run("wait 1"));
+	}
+
+	[Fact]
+	public void AConnectionLostWhileTheRoundEndsIsAWinByExitPaidOnce()
+	{
+		HostedMatch();
+		World.Run("wait 1");
+		// The host's time-out waits for player 2's answer, and the connection drops.
+		TimeRunsOut();
+		World.Run("wait 1");
+		World.Call(() => Object.Destroy(GM.Instance.player.gameObject));
+		Assert.Contains("pop-up pMenuOnlineWinExit", World.Run("wait 1"));
+		Assert.Equal(35 + CONST.GAME_PRICE_ONLINE, GM.Instance.user.stars);
+		Assert.Contains("=== Battle ===", World.Run("ButtonMOnlineWinExitClose"));
+		Assert.Equal(35 + CONST.GAME_PRICE_ONLINE, GM.Instance.user.stars);
 	}
 
 	[Fact]

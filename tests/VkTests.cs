@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,8 @@ public class VkTests
 		string header = World.Run("ButtonVK");
 		Assert.Contains("LoggedIn/txtNickName \"Иван\" | LoggedIn/txtRank \"Рядовой\" | LoggedIn/AvatarIn [photo_200] | LoggedIn/imgRank [imgRanks[0]] | LoggedOut hidden", header);
 		Assert.DoesNotContain("pop-up", header);
+		World.Run("ButtonLogOut");
+		Assert.Single(Regex.Matches(World.Run("ButtonVK"), "VK AuthCompleted"));
 		Assert.Contains("=== Battle ===", World.Run("ButtonBattle"));
 		World.Restart();
 		Assert.Contains("=== Career ===", World.Run("ButtonHeadQuarters", "ButtonCareer"));

@@ -114,7 +114,8 @@ namespace UnityEngine.Networking
 			foreach (NetworkBehaviour b in localPlayer.GetComponents<NetworkBehaviour>()) b.OnStartLocalPlayer();
 		}
 
-		public virtual void OnClientDisconnect(NetworkConnection conn) { }
+		/// <summary>The connection to the server is lost: the client stops.</summary>
+		public virtual void OnClientDisconnect(NetworkConnection conn) { StopClient(); }
 
 		public virtual void OnStopClient() { }
 
